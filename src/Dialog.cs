@@ -24,6 +24,7 @@ public class Dialog : MonoBehaviour
     public float transTimer;
     public GameObject cross, menu;
     public AudioClip redKill;
+    Coroutine typing;
 
 
     
@@ -42,9 +43,13 @@ public class Dialog : MonoBehaviour
     {
 
         persName.text = pers_name;
-        // The coroutine prints characters one at a time; a new line started before the old one
-        // finishes leaves both coroutines writing to the same text, and the last one to run wins.
-        StartCoroutine(TextPrint2(pers_speach, 0.01f));
+        // The coroutine prints characters one at a time; the one still typing the previous line
+        // is stopped first, so the new line's text stays.
+        if(typing != null)
+        {
+            StopCoroutine(typing);
+        }
+        typing = StartCoroutine(TextPrint2(pers_speach, 0.01f));
             
         
         // The portrait changes only for these two exact names; any other speaker keeps the

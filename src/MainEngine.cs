@@ -86,6 +86,7 @@ public class MainEngine : MonoBehaviour {
 
 	public string testWord = "test";
     public bool canSkip = true;
+    Coroutine typing;
 
 	void Start() {
 		mopRoomTrigger.active = false;
@@ -108,7 +109,11 @@ public class MainEngine : MonoBehaviour {
     /// </summary>
     public void ScreenText(string pers_name, string emo, string pers_speach) {
         persName.text = pers_name;
-        StartCoroutine(TextPrint2(pers_speach, 0.01f));
+        // The line still typing is stopped, so the new line's text stays.
+        if (typing != null) {
+            StopCoroutine(typing);
+        }
+        typing = StartCoroutine(TextPrint2(pers_speach, 0.01f));
         // The portrait is picked by exact string match. A speaker name with no case here, or an
         // emotion other than the four below, leaves the previous portrait on screen unchanged.
         switch (pers_name) {
