@@ -77,6 +77,16 @@ public static class Scenes
         return player;
     }
 
+    /// <summary>The canvas with the dialogue panel and its portrait, the crosshair and the fade.</summary>
+    static (GameObject, GameObject, GameObject, Text, GameObject) Screen(bool dialogShown)
+    {
+        GameObject canvas = Make("canvas", At(0, -100, 0));
+        GameObject dialogPanel = Make("dialogPanel", At(0, 0, 0), canvas, active: dialogShown);
+        GameObject layOut = Make("layOut", At(0, 0, 0), canvas);
+        layOut.AddComponent<Animator>();
+        return (canvas, dialogPanel, Make("portrait", At(0, 0, 0), dialogPanel), Label("cross", canvas), layOut);
+    }
+
     static void Level1test()
     {
         Player player = MakePlayer(At(0, 0, -6), false);
@@ -87,14 +97,9 @@ public static class Scenes
         mop.AddComponent<BoxCollider>().size = At(0.5f, 1, 0.5f);
         mop.AddComponent<Rigidbody>().isKinematic = true;
 
-        GameObject canvas = Make("canvas", At(0, -100, 0));
-        GameObject menuPanel = Make("menuPanel", At(0, 0, 0), canvas);
-        GameObject dialogPanel = Make("dialogPanel", At(0, 0, 0), canvas, active: false);
-        GameObject portrait = Make("portrait", At(0, 0, 0), dialogPanel);
+        (GameObject canvas, GameObject dialogPanel, GameObject portrait, Text cross, GameObject layOut) = Screen(false);
         portrait.AddComponent<SpriteRenderer>();
-        Text cross = Label("cross", canvas);
-        GameObject layOut = Make("layOut", At(0, 0, 0), canvas);
-        layOut.AddComponent<Animator>();
+        GameObject menuPanel = Make("menuPanel", At(0, 0, 0), canvas);
         GameObject box = Make("box", At(0, 0, 0), canvas, active: false);
         box.AddComponent<SpriteRenderer>();
 
@@ -137,7 +142,7 @@ public static class Scenes
         }
         // The library, with a book on each of four places on its shelf.
         for (int i = 1; i <= 4; i++)
-            Solid("BOOK" + i, At(2 * i - 5, 1, 33), "book", size: At(0.6f, 0.6f, 0.3f));
+            Solid("BOOK" + i, At(-33, 1, 2 * i - 5), "book", size: At(0.3f, 0.6f, 0.6f));
         Trigger("jokeTrigger", At(60, 1, 6), "jokeTrigger");
 
         Add<MainEngine>(player.gameObject, e =>
@@ -189,7 +194,7 @@ public static class Scenes
             e.mopRoomTrigger = Trigger("mopRoomTrigger", At(24, 1, 0), "mopRoom");
             e.mopRoom = Make("mopRoom", At(40, 0, 0));
             e.mopRoomOut = Make("mopRoomOut", At(20, 0, -8));
-            e.godRoomOut = Make("godRoomOut", At(0, 0, 30));
+            e.godRoomOut = Make("godRoomOut", At(-30, 0, 0));
             e.mop = mop;
             e.dirts = dirts;
             e.book1 = Make("page1", At(0, 0, 0), canvas, active: false);
@@ -217,13 +222,8 @@ public static class Scenes
         Player player = MakePlayer(At(0, 0, 0), true);
         GameObject cam = player.playerCamera.gameObject;
 
-        GameObject canvas = Make("canvas", At(0, -100, 0));
-        GameObject dialogPanel = Make("dialogPanel", At(0, 0, 0), canvas);
-        GameObject portrait = Make("portrait", At(0, 0, 0), dialogPanel);
+        (GameObject canvas, GameObject dialogPanel, GameObject portrait, Text cross, GameObject layOut) = Screen(true);
         portrait.AddComponent<Image>();
-        Text cross = Label("cross", canvas);
-        GameObject layOut = Make("layOut", At(0, 0, 0), canvas);
-        layOut.AddComponent<Animator>();
         GameObject menu = Make("menu", At(0, 0, 0), canvas, active: false);
         GameObject gameControl = Make("gameControl", At(0, -100, 0));
 
