@@ -49,6 +49,7 @@ public class PuzzleTests : Play
         Run("press O", "press F", "press F", "press F", "press F");
         Assert.False(O("choicePanel").activeSelf);
         Assert.Equal(54, Story.step);
+        Assert.True(C<Renderer>("SOU").material.IsKeywordEnabled("_EMISSION"));
         Assert.Equal(Color.red.ToString(), C<Renderer>("SOU").material.GetColor("_EmissionColor").ToString());
         Assert.False(O("cross").activeSelf);
         Run("press F");
