@@ -213,10 +213,8 @@ public class Host
     {
         Vector3 p = o.transform.position;
         GameObject near = Engine.Objects
-            .Where(n => !Under(n.transform, o.transform) && (n.transform.position - p).magnitude <= 1.1f)
+            .Where(n => !Engine.IsUnder(n.transform, o.transform) && (n.transform.position - p).magnitude <= 1.1f)
             .OrderBy(n => (n.transform.position - p).magnitude).FirstOrDefault();
         return p + (near == null ? "" : " near " + near.name);
     }
-
-    static bool Under(Transform t, Transform ancestor) => t != null && (t == ancestor || Under(t.parent, ancestor));
 }

@@ -75,7 +75,8 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour script) => script.enabled && script.gameObject.activeInHierarchy;
 
-        internal static bool IsUnder(Transform t, Transform ancestor) =>
+        /// <summary>Whether t is the ancestor or stands below it.</summary>
+        public static bool IsUnder(Transform t, Transform ancestor) =>
             t != null && (t == ancestor || IsUnder(t.parent, ancestor));
 
         /// <summary>Calls a script's method by name, public or not; a number is converted to the parameter's type.</summary>
