@@ -771,11 +771,15 @@ public class MainEngine : MonoBehaviour {
         } else {
             cross.text = ".";
         }
-		// When all four books have been read, the step advances 20 s later. bookA is cleared right
-		// away so that the next frame does not start another PostBook.
+		// When all four books have been read, the step advances 20 s later. All four flags are
+		// cleared right away, so neither the next frame nor a book opened again starts another
+		// PostBook.
 		if(bookA && bookB && bookC && bookD) {
 			StartCoroutine(PostBook());
 			bookA = false;
+			bookB = false;
+			bookC = false;
+			bookD = false;
 		}
     }
 
@@ -784,11 +788,12 @@ public class MainEngine : MonoBehaviour {
     /// only once.
     /// </summary>
     public void OnTriggerEnter(Collider other) {
-        // The "exit" trigger object is not destroyed here. The fade is also triggered again at the
-        // start of Teleport, and Teleport advances the step when it finishes.
+        // The fade is also triggered again at the start of Teleport, and Teleport advances the
+        // step when it finishes.
         if (other.gameObject.tag == "exit") {
             layOut.GetComponent<Animator>().SetTrigger("lightToDark");
             StartCoroutine(Teleport());
+            Destroy(other.gameObject);
         }
 		if(other.gameObject.tag == "god door") {
 			godDoor.GetComponent<Animator>().SetTrigger("open");

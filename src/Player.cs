@@ -64,8 +64,11 @@ public GameObject devil;
             moveDirection.y -= gravity * Time.deltaTime;
         }
 
-        // Move the controller
-        characterController.Move(moveDirection * Time.deltaTime);
+        // Move the controller; PlayerNormal disables it and leaves the look running.
+        if (characterController.enabled)
+        {
+            characterController.Move(moveDirection * Time.deltaTime);
+        }
 
         // Player and Camera rotation
         if (canMove)
@@ -103,7 +106,7 @@ public GameObject devil;
 
     /// <summary>
     /// Disables the controller and makes the Rigidbody kinematic, while clearing playerBlock so
-    /// Update keeps reading input.
+    /// Update keeps reading input; the disabled controller is not moved.
     /// </summary>
     public void PlayerNormal(){
         characterController.enabled = false;

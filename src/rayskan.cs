@@ -109,6 +109,8 @@ public class rayskan : MonoBehaviour{
                 gameControl.GetComponent<Dialog>().NextNext();
                 fallPicture.GetComponent<Rigidbody>().isKinematic = false;
                 button1.active = true;
+                // Retagged like button1, so the lever cannot advance the Dialog twice.
+                hit.collider.tag = "активировано";
 
                 }
 

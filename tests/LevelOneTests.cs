@@ -125,6 +125,8 @@ public class LevelOneTests : Play
         Assert.Equal(63, Story.step);
         Run("wait 0.2");
         Assert.Equal(64, Story.step);
+        Run("aim BOOK1", "press E", "wait 21");
+        Assert.Equal(64, Story.step);
     }
 
     [Fact]

@@ -79,7 +79,7 @@ public class PuzzleTests : Play
         Run("press E", "aim pic1");
         Assert.True(C<rayskan>("Player").key);
         Assert.Equal("уничтожить", Text("cross"));
-        Run("press E", "aim killedPic", "press E");
+        Run("press E", "aim killedPic", "press E", "press E");
         Assert.False(O("pic1").activeSelf);
         Assert.Equal(18, Story.step);
         Assert.Equal(true, Given("lever", "open"));
