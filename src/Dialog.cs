@@ -49,7 +49,7 @@ public class Dialog : MonoBehaviour
         {
             StopCoroutine(typing);
         }
-        typing = StartCoroutine(TextPrint2(pers_speach, 0.01f));
+        typing = StartCoroutine(TextPrint(pers_speach, 0.01f));
             
         
         // The portrait changes only for these two exact names; any other speaker keeps the
@@ -370,18 +370,16 @@ public class Dialog : MonoBehaviour
 
 
     //Анимация печати в диалоговое окно
-    IEnumerator TextPrint2(string inputText, float delay)
+    IEnumerator TextPrint(string inputText, float delay)
     {
         
         
         // Uses <= so the last pass prints the full text; Substring(0, Length) is valid.
         for (int i=0; i<=inputText.Length; i++)
             {
-                string testE = "";
                 // Substring allocates a new string every pass, so a long line allocates roughly
                 // n²/2 characters in total.
-                testE = inputText.Substring(0, i);
-                persSpeach.text = testE;
+                persSpeach.text = inputText.Substring(0, i);
                 
 
             // One character per 0.01 seconds, but it can't go faster than one per frame, so at 60

@@ -100,7 +100,7 @@ public class MainEngine : MonoBehaviour {
     /// itself. No key press is needed for the narration cases.
     /// </summary>
     public void StoryText(string storyText) {        
-        StartCoroutine(TextPrint3(storyText, 0.03f));
+        StartCoroutine(StoryTextPrint(storyText, 0.03f));
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class MainEngine : MonoBehaviour {
         if (typing != null) {
             StopCoroutine(typing);
         }
-        typing = StartCoroutine(TextPrint2(pers_speach, 0.01f));
+        typing = StartCoroutine(TextPrint(pers_speach, 0.01f));
         // The portrait is picked by exact string match. A speaker name with no case here, or an
         // emotion other than the four below, leaves the previous portrait on screen unchanged.
         switch (pers_name) {
@@ -664,13 +664,11 @@ public class MainEngine : MonoBehaviour {
 	/// range and the full text is shown last. For example, "Что?" (4 chars) gives 5 updates, which
 	/// is about 0.05 s at 0.01 s each. An empty string gives one update that shows an empty line.
 	/// </summary>
-	private IEnumerator TextPrint2(string inputText, float delay) {
+	private IEnumerator TextPrint(string inputText, float delay) {
 		int i = 0;
 		
 		while (i <= inputText.Length) {
-			string output = "";
-			output = inputText.Substring(0, i);
-			persSpeach.text = output;
+			persSpeach.text = inputText.Substring(0, i);
 			yield return new WaitForSeconds(delay);
 			i++;
 		}
@@ -680,12 +678,10 @@ public class MainEngine : MonoBehaviour {
 	/// This is the same typing loop for the story text. After the full text appears it waits 3 s
 	/// and advances the step, so every StoryText call also moves the story forward once.
 	/// </summary>
-	private IEnumerator TextPrint3(string inputText, float delay) {
+	private IEnumerator StoryTextPrint(string inputText, float delay) {
 		
 		for(int i = 0; i <= inputText.Length; i++) {
-			string output = "";
-			output = inputText.Substring(0, i);
-			storySpeach.text = output;
+			storySpeach.text = inputText.Substring(0, i);
 			yield return new WaitForSeconds(delay);
 		}
 		yield return new WaitForSeconds(3f);
