@@ -477,9 +477,9 @@ public class MainEngine : MonoBehaviour {
                 ScreenText("Габриэль", "Норм", "Так вот, раздобудь по-больше информации в библиотеке бога, когда будет всё готово, то найди меня.");
                 break;
             case 63:
-                // Teleport4 moves the player and enables bookQuest. The book interactions in
-                // Update only respond after this point.
-                StartCoroutine(Teleport4());
+                // TeleportToGodRoomOut moves the player and enables bookQuest. The book
+                // interactions in Update only respond after this point.
+                StartCoroutine(TeleportToGodRoomOut());
                 break;
             case 64:
                 panelDialog.active = false;
@@ -499,9 +499,9 @@ public class MainEngine : MonoBehaviour {
                 layOut.GetComponent<Animator>().SetTrigger("lightToDark");
                 break;
             case 68:
-                // Teleport5 advances to case 69 by itself after 5 s, so this case must not advance
-                // the step as well.
-                StartCoroutine(Teleport5());
+                // TeleportToStairway advances to case 69 by itself after 5 s, so this case must not
+                // advance the step as well.
+                StartCoroutine(TeleportToStairway());
                 panelDialog.active = false;
                 GetComponent<Player>().playerBlock = false;
                 break;
@@ -560,9 +560,9 @@ public class MainEngine : MonoBehaviour {
                 break;
             case 84:
                 heavenSound.active = false;
-                // Teleport6 advances to case 85 after 5 s. DevilSpawn then advances to case 86
+                // TeleportToCafe advances to case 85 after 5 s. DevilSpawn then advances to case 86
                 // about 11 s later.
-                StartCoroutine(Teleport6());
+                StartCoroutine(TeleportToCafe());
                 panelDialog.active = false;
                 break;
             case 85:
@@ -736,8 +736,8 @@ public class MainEngine : MonoBehaviour {
                 }
 			} else if (hit.collider.tag == "book") {
 				Debug.Log(bookQuest);
-				// Book pages open only after bookQuest was set by Teleport4. Each book sets its
-				// own flag and shows its page, and the cursor is shown so the page can be closed
+				// Book pages open only after bookQuest was set by TeleportToGodRoomOut. Each book sets
+				// its own flag and shows its page, and the cursor is shown so the page can be closed
 				// with BookClose.
 				if (bookQuest && Input.GetKeyDown(KeyCode.E)) {
 					if(hit.collider.gameObject.name == "BOOK1") {
@@ -806,11 +806,11 @@ public class MainEngine : MonoBehaviour {
 			Destroy(other.gameObject);
         }
 		if(other.gameObject.tag == "mopRoom") {
-			StartCoroutine(Teleport2());
+			StartCoroutine(TeleportToMopRoom());
 			Destroy(other.gameObject);
         }
 		if(other.gameObject.tag == "mopRoomOut") {
-			StartCoroutine(Teleport3());
+			StartCoroutine(TeleportOutOfMopRoom());
 			Destroy(other.gameObject);
         }
 		if(other.gameObject.tag == "mop") {
@@ -870,7 +870,7 @@ public class MainEngine : MonoBehaviour {
 	/// <summary>
 	/// This works like Teleport but moves to the mop room and does not advance the step.
 	/// </summary>
-	private IEnumerator Teleport2() {
+	private IEnumerator TeleportToMopRoom() {
       layOut.GetComponent<Animator>().SetTrigger("lightToDark");
       yield return new WaitForSeconds(5f);
         GetComponent<CharacterController>().enabled = false;
@@ -884,7 +884,7 @@ public class MainEngine : MonoBehaviour {
 	/// <summary>
 	/// This leaves the mop room and removes angel111 after the fade-in.
 	/// </summary>
-	private IEnumerator Teleport3() {
+	private IEnumerator TeleportOutOfMopRoom() {
       layOut.GetComponent<Animator>().SetTrigger("lightToDark");
       yield return new WaitForSeconds(5f);
         GetComponent<CharacterController>().enabled = false;
@@ -900,7 +900,7 @@ public class MainEngine : MonoBehaviour {
 	/// There is no fade-out here. The screen is expected to be dark already from the previous step.
 	/// bookQuest is enabled before the 5 s wait.
 	/// </summary>
-	private IEnumerator Teleport4() {
+	private IEnumerator TeleportToGodRoomOut() {
         GetComponent<CharacterController>().enabled = false;
         transform.position = godRoomOut.transform.position;
         transform.rotation = Quaternion.Euler(0f, 90f, 0f);
@@ -914,7 +914,7 @@ public class MainEngine : MonoBehaviour {
 	/// This has no fade-out of its own, because case 67 has already faded out. After 5 s it fades
 	/// in, resets the wings and camera, and advances to case 69.
 	/// </summary>
-	private IEnumerator Teleport5() {
+	private IEnumerator TeleportToStairway() {
         GetComponent<CharacterController>().enabled = false;
         transform.position = stairwayEscape.transform.position;
         transform.rotation = Quaternion.Euler(0f, 90f, 0f);
@@ -933,7 +933,7 @@ public class MainEngine : MonoBehaviour {
 	/// teleports. The vertical look is limited to 30. The CharacterController is not enabled again
 	/// here.
 	/// </summary>
-	private IEnumerator Teleport6() {
+	private IEnumerator TeleportToCafe() {
         GetComponent<CharacterController>().enabled = false;
         transform.position = cofePortal.transform.position;
         transform.rotation = cofePortal.transform.rotation;
