@@ -431,13 +431,10 @@ public class Dialog : MonoBehaviour
     public void ChahgeColor()
     {
 
-        Color hehTrigger = Color.red;
-        float intencity = 1;
-
         // The emission keyword has to be on for the _EmissionColor value to be drawn by standard
         // shaders.
         SOU.GetComponent<Renderer>().material.EnableKeyword("_EMISSION");
         // Calling .material gives this renderer its own material instance, so only SOU glows red.
-        SOU.GetComponent<Renderer>().material.SetColor("_EmissionColor", hehTrigger * intencity);
+        SOU.GetComponent<Renderer>().material.SetColor("_EmissionColor", Color.red);
     }
 }

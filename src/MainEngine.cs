@@ -606,7 +606,7 @@ public class MainEngine : MonoBehaviour {
             case 96:
                 panelDialog.active = false;
                 blackBG.active = true;
-                ending.gameObject.active = true;
+                ending.active = true;
                 // PlayEndingSound plays the clip after 3 s and advances to case 97 after a further
                 // 10 s, so about 13 s in total.
                 StartCoroutine(PlayEndingSound());
@@ -614,7 +614,7 @@ public class MainEngine : MonoBehaviour {
             case 97:
                 panelDialog.active = true;
                 blackBG.active = true;
-                ending.gameObject.active = false;
+                ending.active = false;
                 // The void sound is looped on this object's AudioSource. It keeps playing until
                 // EndAllGame stops it.
                 GetComponent<AudioSource>().clip = voidSound;
@@ -814,9 +814,8 @@ public class MainEngine : MonoBehaviour {
 			Destroy(other.gameObject);
         }
 		if(other.gameObject.tag == "mop") {
-			// The collider's gameObject is the same object as other. The mop pickup is removed,
-			// and the held mop's active state is flipped.
-			Destroy(other.GetComponent<Collider>().gameObject);
+			// The mop pickup is removed, and the held mop's active state is flipped.
+			Destroy(other.gameObject);
 			mop.active = !mop.active;
         }
 		if(other.gameObject.tag == "jokeTrigger") {
@@ -826,10 +825,8 @@ public class MainEngine : MonoBehaviour {
     }
 
     public void ChahgeColor() {
-        Color baseColor = Color.red;
-        float intentsity = 1f;
         SOU.GetComponent<Renderer>().material.EnableKeyword("_EMISSION");
-        SOU.GetComponent<Renderer>().material.SetColor("_EmissionColor", baseColor * intentsity);
+        SOU.GetComponent<Renderer>().material.SetColor("_EmissionColor", Color.red);
 
     }
 
@@ -893,7 +890,7 @@ public class MainEngine : MonoBehaviour {
         GetComponent<CharacterController>().enabled = true;
         yield return new WaitForSeconds(5f);
       layOut.GetComponent<Animator>().SetTrigger("darkToLight");
-      Destroy(angel111.gameObject);
+      Destroy(angel111);
     }
 
 	/// <summary>
