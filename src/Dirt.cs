@@ -31,9 +31,9 @@ public class Dirt : MonoBehaviour
             {
                 // Read before the increment, so the story advances on the stain that raises
                 // mopWork from 3 to 4.
-                int a = player.GetComponent<MainEngine>().mopWork;
+                int mopWorkBefore = player.GetComponent<MainEngine>().mopWork;
                 player.GetComponent<MainEngine>().mopWork += 1;
-                if (a>=3)
+                if (mopWorkBefore>=3)
                 {
                     player.GetComponent<MainEngine>().NextNext();
                 }

@@ -831,11 +831,11 @@ public class MainEngine : MonoBehaviour {
     }
 
     /// <summary>
-    /// The step after a is played. For example, JumpTo(13) sets step to 13 and NextStep then runs
-    /// case 14.
+    /// The step after previousStep is played. For example, JumpTo(13) sets step to 13 and NextStep
+    /// then runs case 14.
     /// </summary>
-    public void JumpTo(int a) {
-        step = a;
+    public void JumpTo(int previousStep) {
+        step = previousStep;
         NextStep();
     }
 
