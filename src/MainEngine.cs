@@ -780,7 +780,7 @@ public class MainEngine : MonoBehaviour {
     }
 
     /// <summary>
-    /// Most story triggers destroy their own object after firing, so each one advances or teleports
+    /// Each story trigger destroys its own object after firing, so each one advances or teleports
     /// only once.
     /// </summary>
     public void OnTriggerEnter(Collider other) {
